@@ -48,6 +48,10 @@ namespace Magcup {
             editArea.Dock = DockStyle.Fill;
             // メニュー
             fileMenu.DropDownItems.Add(
+                new ToolStripMenuItem("HTML 形式で出力(&H)...", null, new EventHandler(HtmlMenuItem_Click)));
+            fileMenu.DropDownItems.Add(
+                new ToolStripMenuItem("XHTML 形式で出力(&T)...", null, new EventHandler(XhtmlMenuItem_Click)));
+            fileMenu.DropDownItems.Add(
                 new ToolStripMenuItem("終了(&X)", null, new EventHandler(ExitMenuItem_Click)));
             menu.Items.Add(fileMenu);
             // ウィンドウ
@@ -55,6 +59,24 @@ namespace Magcup {
             this.Controls.Add(editArea);
             this.Controls.Add(menu);
             this.MainMenuStrip = menu;
+        }
+
+        /// <summary>
+        /// [HTML 形式で出力] メニュー: 編集領域の本文を HTML で出力する
+        /// </summary>
+        private void HtmlMenuItem_Click(object sender, EventArgs e) {
+            Output output = new Output();
+            output.body = editArea.Text;
+            output.Html();
+        }
+
+        /// <summary>
+        /// [XHTML 形式で出力] メニュー: 編集領域の本文を XHTML で出力する
+        /// </summary>
+        private void XhtmlMenuItem_Click(object sender, EventArgs e) {
+            Output output = new Output();
+            output.body = editArea.Text;
+            output.Xhtml();
         }
 
         /// <summary>

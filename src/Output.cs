@@ -39,7 +39,7 @@ namespace Magcup {
                     "<meta http-equiv=\"Content-Type\" content=\"text/html; " +
                     "charset=Shift_JIS\">\n" +
                     "<title>{0}</title>\n" +
-                    "<meta name=\"generater\" content=\"Mugcup\">\n" +
+                    "<meta name=\"generator\" content=\"Mugcup\">\n" +
                     "</head>\n" +
                     "<body>\n<pre>\n{1}\n</pre>\n</body>\n" +
                     "</html>";

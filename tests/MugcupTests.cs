@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,6 +12,9 @@ namespace Magcup {
     /// メインウィンドウのテスト
     /// </summary>
     public class MugcupTests {
+        /// <summary>編集領域に入れる本文</summary>
+        private const string Body = "一行目\r\n{0} と {1}\r\n三行目";
+
         /// <summary>
         /// プログラムが開くウィンドウにはタイトルと編集領域があり、[終了] で閉じる
         /// </summary>
@@ -25,6 +31,111 @@ namespace Magcup {
                 MenuItem(form, "終了(&X)").PerformClick();
                 Assert.True(form.IsDisposed);
             }
+        }
+
+        /// <summary>
+        /// [HTML 形式で出力] は編集領域の本文を Shift_JIS の HTML に書き出す
+        /// </summary>
+        [Fact]
+        public void HtmlMenuItemWritesPage() {
+            Assert.Equal(@"<!DOCTYPE HTML PUBLIC ""-//W3C//DTD HTML 4.01//EN""
+        ""http://www.w3.org/TR/html4/strict.dtd"">
+<html>
+<head>
+<meta http-equiv=""Content-Type"" content=""text/html; charset=Shift_JIS"">
+<title>無題</title>
+<meta name=""generator"" content=""Mugcup"">
+</head>
+<body>
+<pre>
+" + Body + @"
+</pre>
+</body>
+</html>", SaveThrough("HTML 形式で出力(&H)...", "Save"));
+        }
+
+        /// <summary>
+        /// [XHTML 形式で出力] は編集領域の本文を Shift_JIS の XHTML に書き出す
+        /// </summary>
+        [Fact]
+        public void XhtmlMenuItemWritesPage() {
+            Assert.Equal(@"<?xml version=""1.0"" encoding=""Shift_JIS""?>
+<!DOCTYPE html PUBLIC ""-//W3C//DTD XHTML 1.1//EN""
+    ""http://www.w3.org/TR/xhtml11/DTD/xhtml11.dtd"">
+<html xmlns=""http://www.w3.org/1999/xhtml"" xml:lang=""ja"">
+<head>
+<title>無題</title>
+<meta name=""generator"" content=""Mugcup"" />
+</head>
+<body>
+<pre>
+" + Body + @"
+</pre>
+</body>
+</html>", SaveThrough("XHTML 形式で出力(&T)...", "Save"));
+        }
+
+        /// <summary>
+        /// 保存ダイアログを取り消すとファイルは書かれない
+        /// </summary>
+        [Fact]
+        public void CancelledSaveWritesNothing() {
+            Assert.Null(SaveThrough("HTML 形式で出力(&H)...", "Cancel"));
+        }
+
+        /// <summary>
+        /// 本文を入れたウィンドウで出力メニューを選び、保存ダイアログで新しいファイル名を与えて
+        /// button を押す。書かれたファイルを Shift_JIS で読んで返す (無ければ null)。
+        /// </summary>
+        private static string SaveThrough(string menuText, string button) {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".html");
+            using (Mugcup form = new Mugcup()) {
+                form.Show();
+                EditArea(form).Text = Body;
+                OnDialog(delegate(Form dialog) {
+                    ComboBox fileName = null;
+                    foreach (Control c in All(dialog))
+                        if (c.GetType() == typeof(ComboBox) && (fileName == null || c.Top < fileName.Top))
+                            fileName = (ComboBox) c;
+                    fileName.Text = path;
+                    Click(dialog, button);
+                });
+                MenuItem(form, menuText).PerformClick();
+            }
+            if (!File.Exists(path)) return null;
+            string page = File.ReadAllText(path, Encoding.GetEncoding("SHIFT-JIS"));
+            File.Delete(path);
+            return page;
+        }
+
+        /// <summary>次に開くダイアログを action で操作する</summary>
+        private static void OnDialog(Action<Form> action) {
+            Timer timer = new Timer();
+            timer.Interval = 200;
+            timer.Tick += delegate {
+                timer.Stop();
+                action(Application.OpenForms[Application.OpenForms.Count - 1]);
+            };
+            timer.Start();
+        }
+
+        /// <summary>parent の中の、Text が text のボタンを押す</summary>
+        private static void Click(Control parent, string text) {
+            foreach (Control c in All(parent))
+                if (c is Button && c.Text == text) {
+                    ((Button) c).PerformClick();
+                    return;
+                }
+        }
+
+        /// <summary>parent の中のすべてのコントロールを返す</summary>
+        private static List<Control> All(Control parent) {
+            List<Control> list = new List<Control>();
+            foreach (Control c in parent.Controls) {
+                list.Add(c);
+                list.AddRange(All(c));
+            }
+            return list;
         }
 
         /// <summary>ウィンドウの編集領域を返す</summary>
