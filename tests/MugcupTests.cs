@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
@@ -11,9 +12,16 @@ namespace Magcup {
     /// <summary>
     /// メインウィンドウのテスト
     /// </summary>
-    public class MugcupTests {
+    public class MugcupTests : IDisposable {
         /// <summary>編集領域に入れる本文</summary>
         private const string Body = "一行目\r\n{0} と {1}\r\n三行目";
+        /// <summary>出力される文書の本文以降</summary>
+        private const string Pre = "<pre>\n" + Body + "\n</pre>\n</body>\n</html>";
+
+        /// <summary>ウィンドウを閉じると書かれる設定ファイルを消す</summary>
+        public void Dispose() {
+            File.Delete(Settings.SettingsFileName);
+        }
 
         /// <summary>
         /// プログラムが開くウィンドウにはタイトルと編集領域があり、[終了] で閉じる
@@ -22,12 +30,9 @@ namespace Magcup {
         public void MainWindowHasTitleAndEditArea() {
             using (Mugcup form = new Mugcup()) {
                 form.Show();
-                TextBox editArea = EditArea(form);
-                editArea.Text = "入力";
                 Assert.Equal("Mugcup", form.Text);
-                Assert.True(editArea.Multiline);
-                Assert.Equal(DockStyle.Fill, editArea.Dock);
-                Assert.Equal("入力", editArea.Text);
+                Assert.True(EditArea(form).Multiline);
+                Assert.Equal(DockStyle.Fill, EditArea(form).Dock);
                 MenuItem(form, "終了(&X)").PerformClick();
                 Assert.True(form.IsDisposed);
             }
@@ -47,11 +52,7 @@ namespace Magcup {
 <meta name=""generator"" content=""Mugcup"">
 </head>
 <body>
-<pre>
-" + Body + @"
-</pre>
-</body>
-</html>", SaveThrough("HTML 形式で出力(&H)...", "Save"));
+" + Pre, SaveThrough("HTML 形式で出力(&H)...", "Save"));
         }
 
         /// <summary>
@@ -68,11 +69,7 @@ namespace Magcup {
 <meta name=""generator"" content=""Mugcup"" />
 </head>
 <body>
-<pre>
-" + Body + @"
-</pre>
-</body>
-</html>", SaveThrough("XHTML 形式で出力(&T)...", "Save"));
+" + Pre, SaveThrough("XHTML 形式で出力(&T)...", "Save"));
         }
 
         /// <summary>
@@ -81,6 +78,67 @@ namespace Magcup {
         [Fact]
         public void CancelledSaveWritesNothing() {
             Assert.Null(SaveThrough("HTML 形式で出力(&H)...", "Cancel"));
+        }
+
+        /// <summary>
+        /// 設定ファイルの位置、サイズ、フォントと色がウィンドウに戻り、閉じる時に新しい値が保存される
+        /// </summary>
+        [Fact]
+        public void SettingsComeBackAndAreKeptAtClose() {
+            Settings saved = new Settings();
+            saved.WindowLocation = new Point(120, 80);
+            saved.WindowSize = new Size(400, 300);
+            saved.EditFontName = FontFamily.GenericMonospace.Name;
+            saved.EditFontSize = 15;
+            saved.EditFontColor = Color.Blue.ToArgb();
+            Settings.Serialize(Settings.SettingsFileName, saved);
+            using (Mugcup form = new Mugcup()) {
+                form.Show();
+                Assert.Equal(saved.WindowLocation, form.Location);
+                Assert.Equal(saved.WindowSize, form.Size);
+                Assert.Equal(new Font(saved.EditFontName, 15), EditArea(form).Font);
+                Assert.Equal(saved.EditFontColor, EditArea(form).ForeColor.ToArgb());
+                form.Location = new Point(60, 40);
+                EditArea(form).Font = new Font(saved.EditFontName, 12, FontStyle.Bold);
+                form.Close();
+            }
+            Settings kept = Settings.Deserialize(Settings.SettingsFileName);
+            Assert.Equal(new Point(60, 40), kept.WindowLocation);
+            Assert.Equal(saved.WindowSize, kept.WindowSize);
+            Assert.Equal(saved.EditFontName, kept.EditFontName);
+            Assert.Equal(12, kept.EditFontSize);
+            Assert.Equal(FontStyle.Bold, kept.EditFontStyle);
+            Assert.Equal(saved.EditFontColor, kept.EditFontColor);
+
+            // 最大化の設定はウィンドウを最大化して開く
+            kept.IsMaximized = true;
+            Settings.Serialize(Settings.SettingsFileName, kept);
+            using (Mugcup form = new Mugcup())
+                Assert.Equal(FormWindowState.Maximized, form.WindowState);
+        }
+
+        /// <summary>
+        /// [フォント] はダイアログで選んだフォントと色を編集領域に付け、編集領域はウィンドウを満たしたままになる
+        /// </summary>
+        [Fact]
+        public void FontMenuItemSetsEditFont() {
+            using (Mugcup form = new Mugcup()) {
+                form.Show();
+                OnDialog(delegate(Form dialog) {
+                    foreach (Control c in All(dialog)) {
+                        if (c is ListBox && ((ListBox) c).Items.Contains("Bold"))
+                            ((ListBox) c).SelectedItem = "Bold";
+                        if (c is ComboBox && c.Parent.Text == "Effects")
+                            ((ComboBox) c).SelectedIndex = 9;     // Red
+                    }
+                    Click(dialog, "OK");
+                });
+                MenuItem(form, "フォント(&F)...").PerformClick();
+                TextBox editArea = EditArea(form);
+                Assert.Equal(FontStyle.Bold, editArea.Font.Style);
+                Assert.Equal(Color.Red.ToArgb(), editArea.ForeColor.ToArgb());
+                Assert.Equal(form.ClientSize.Height, editArea.Bottom);
+            }
         }
 
         /// <summary>
@@ -122,10 +180,7 @@ namespace Magcup {
         /// <summary>parent の中の、Text が text のボタンを押す</summary>
         private static void Click(Control parent, string text) {
             foreach (Control c in All(parent))
-                if (c is Button && c.Text == text) {
-                    ((Button) c).PerformClick();
-                    return;
-                }
+                if (c is Button && c.Text == text) ((Button) c).PerformClick();
         }
 
         /// <summary>parent の中のすべてのコントロールを返す</summary>
