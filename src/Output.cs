@@ -46,7 +46,7 @@ namespace Magcup {
                 // Only {0} and {1} appear in the template, so Format fills in the title and body.
                 // Braces inside those two values are copied as they are, because the arguments are
                 // not parsed as format strings.
-                docImage = String.Format(docImage, this.title, this.body);
+                docImage = String.Format(docImage, Escape(this.title), Escape(this.body));
 
                 //-- ファイルの書き出し --
                 using (StreamWriter sw = new StreamWriter(
@@ -88,7 +88,7 @@ namespace Magcup {
                     "</head>\n" +
                     "<body>\n<pre>\n{1}\n</pre>\n</body>\n" +
                     "</html>";
-                docImage = String.Format(docImage, this.title, this.body);
+                docImage = String.Format(docImage, Escape(this.title), Escape(this.body));
 
                 //-- ファイルの書き出し --
                 using (StreamWriter sw = new StreamWriter(
@@ -131,6 +131,15 @@ namespace Magcup {
             // An empty string means the user cancelled. Html and Xhtml check for it and then write
             // nothing.
             return fileName;
+        }
+
+        /// <summary>
+        /// HTML と XHTML で特別な意味を持つ文字 (&amp;、&lt;、&gt;) を文字参照に置き換える
+        /// </summary>
+        /// <param name="text">置き換える文字列</param>
+        /// <returns>置き換えた文字列</returns>
+        private static string Escape(string text) {
+            return text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
         }
     }
 }

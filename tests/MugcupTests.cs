@@ -14,9 +14,10 @@ namespace Magcup {
     /// </summary>
     public class MugcupTests : IDisposable {
         /// <summary>編集領域に入れる本文</summary>
-        private const string Body = "一行目\r\n{0} と {1}\r\n三行目";
-        /// <summary>出力される文書の本文以降</summary>
-        private const string Pre = "<pre>\n" + Body + "\n</pre>\n</body>\n</html>";
+        private const string Body = "一行目\r\n{0} と {1}\r\n三行目 <&>";
+        /// <summary>出力される文書の本文以降 (&amp;、&lt;、&gt; は文字参照になる)</summary>
+        private const string Pre =
+            "<pre>\n一行目\r\n{0} と {1}\r\n三行目 &lt;&amp;&gt;\n</pre>\n</body>\n</html>";
 
         /// <summary>ウィンドウを閉じると書かれる設定ファイルを消す</summary>
         public void Dispose() {
