@@ -85,7 +85,7 @@ namespace Magcup {
             if (File.Exists(fileName)) {
                 // 設定ファイルを読み出す
                 using (FileStream fs = new FileStream(
-                        fileName, FileMode.Open))
+                        fileName, FileMode.Open, FileAccess.Read))
                 {
                     XmlSerializer ser
                         = new XmlSerializer(typeof(Settings));

@@ -10,7 +10,7 @@ namespace Magcup {
     /// </summary>
     public class SettingsTests {
         /// <summary>
-        /// ファイルが無ければ既定値、null の名前は例外、状態は Maximized 要素から読み、壊れたファイルは例外
+        /// ファイルが無ければ既定値、null の名前は例外、状態は Maximized 要素から読み、読み出し専用で開き、壊れたファイルは例外
         /// </summary>
         [Fact]
         public void DeserializeRules() {
@@ -26,6 +26,9 @@ namespace Magcup {
 
             File.WriteAllText(path, "<Settings><Maximized>true</Maximized></Settings>");
             Assert.True(Settings.Deserialize(path).IsMaximized);
+            // 設定ファイルは読み出し専用で開くので、他が読んでいる間も読める
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(Settings.Deserialize(path).IsMaximized);
 
             File.WriteAllText(path, "<Settings>");
             Assert.Throws<InvalidOperationException>(delegate { Settings.Deserialize(path); });
